@@ -10,6 +10,7 @@ using DAL;
 using Model;
 using System.IO;
 using ElvoLix.CompanyService;
+using CompanyInfo = Model.CompanyInfo;
 
 namespace WebSite
 {

@@ -9,6 +9,7 @@ using DAL;
 using Model;
 using System.IO;
 using ElvoLix.CompanyService;
+using CompanyInfo = Model.CompanyInfo;
 
 namespace WebSite
 {
@@ -16,7 +17,7 @@ namespace WebSite
     {
         public enum CompanyAction { 开通 = 1, 删除 = 2, 恢复 = 3, 暂停 = 4, 修改 = 5 }
         protected Repeater CompanyList;
-        protected WebModel.PaginationDiv PaginationBottom;
+        protected ElvoLix.Control.PaginationBottom PaginationBottom;
         protected int PageIndex;
         protected int PageSize;
         protected string ItemTemplate;
