@@ -19,10 +19,10 @@ function act(id, action, itemIndex) {
     if (action != '修改')
         return post({ action: action, CompanyID: id }, function (data) { done(id, data); });
     post({ action: 'GetCompanyByID', CompanyID: id }, function (company) {
-        var form = document.getElementById('editForm'), name;
-        form.innerHTML = '<button>保存</button>';
+        var form = document.getElementById('editForm'), html = '', name;
         for (name in fields)
-            form.insertAdjacentHTML('beforeend', ' <label>' + fields[name] + ' <input name="' + name + '"></label>');
+            html += '<label>' + fields[name] + ' <input name="' + name + '"></label> ';
+        form.innerHTML = html + '<button>保存</button>';
         for (name in fields)
             form[name].value = text(company[name]);
         form.onsubmit = function () {
@@ -35,8 +35,10 @@ function act(id, action, itemIndex) {
     });
 }
 
-// JSON中的值显示为文字，日期"/Date(毫秒)/"显示为yyyy-MM-dd
+// JSON中的值显示为文字，日期"/Date(毫秒)/"显示为yyyy-MM-dd；公元1000年以前的是DateTime.MinValue，即没有日期
 function text(value) {
     var date = /\/Date\((-?\d+)\)\//.exec(value);
-    return date ? new Date(+date[1]).toISOString().substring(0, 10) : value == null ? '' : String(value);
+    if (date)
+        return +date[1] < -30610224000000 ? '' : new Date(+date[1]).toISOString().substring(0, 10);
+    return value == null ? '' : String(value);
 }

@@ -29,6 +29,9 @@ namespace ElvoLix.Tests
             return JsonDocument.Parse(json).RootElement;
         }
 
+        /// <summary>对公司执行action</summary>
+        public JsonElement Act(string page, string action, object companyID) => this.Post(page, "action", action, "CompanyID", companyID.ToString());
+
         public Site Login()
         {
             Assert.True(this.Post("Login.aspx", "action", "Login", "UserAccount", "admin", "Password", "elvolix").GetProperty("success").GetBoolean());
