@@ -12,7 +12,7 @@
         </asp:Repeater>
     </table>
     <p>共 <%= Count %> 家公司
-        <% if (PageIndex > 1) { %><a href="?PageIndex=<%= PageIndex - 1 %>&amp;PageSize=<%= PageSize %>">上一页</a><% } %>
+        <% if (PageIndex > 1) { %><a href="?PageIndex=<%= PageIndex - 1 %>&amp;PageSize=<%= PageSize %>">上一页</a>&nbsp;<% } %>
         <% if (PageIndex * PageSize < Count) { %><a href="?PageIndex=<%= PageIndex + 1 %>&amp;PageSize=<%= PageSize %>">下一页</a><% } %>
     </p>
     <p id="message"></p>
