@@ -20,36 +20,36 @@ namespace ElvoLix.CompanyService
         public string CreatCompany(CompanyInfo ci, string domain, int userCount, ServiceInfo[] services,
             DateTime startTime, DateTime endTime, out string errorString)
         {
-            object[] results = this.Invoke("CreatCompany", new object[] { ci, domain, userCount, services, startTime, endTime });
-            errorString = (string)results[1];
-            return (string)results[0];
+            return this.Call("CreatCompany", new object[] { ci, domain, userCount, services, startTime, endTime }, out errorString);
         }
         [SoapDocumentMethod("http://tempuri.org/DeleteCompany")]
         public string DeleteCompany(string companyID, out string errorString)
         {
-            object[] results = this.Invoke("DeleteCompany", new object[] { companyID });
-            errorString = (string)results[1];
-            return (string)results[0];
+            return this.Call("DeleteCompany", new object[] { companyID }, out errorString);
         }
         [SoapDocumentMethod("http://tempuri.org/Suspend")]
         public string Suspend(string companyID, out string errorString)
         {
-            object[] results = this.Invoke("Suspend", new object[] { companyID });
-            errorString = (string)results[1];
-            return (string)results[0];
+            return this.Call("Suspend", new object[] { companyID }, out errorString);
         }
         [SoapDocumentMethod("http://tempuri.org/Resume")]
         public string Resume(string companyID, out string errorString)
         {
-            object[] results = this.Invoke("Resume", new object[] { companyID });
-            errorString = (string)results[1];
-            return (string)results[0];
+            return this.Call("Resume", new object[] { companyID }, out errorString);
         }
         [SoapDocumentMethod("http://tempuri.org/Update")]
         public string Update(CompanyInfo ci, int userCount, ServiceInfo[] services,
             DateTime startTime, DateTime endTime, out string errorString)
         {
-            object[] results = this.Invoke("Update", new object[] { ci, userCount, services, startTime, endTime });
+            return this.Call("Update", new object[] { ci, userCount, services, startTime, endTime }, out errorString);
+        }
+
+        /// <summary>
+        /// 调用服务方法：返回代码，errorString为服务给出的原因
+        /// </summary>
+        private string Call(string methodName, object[] parameters, out string errorString)
+        {
+            object[] results = this.Invoke(methodName, parameters);
             errorString = (string)results[1];
             return (string)results[0];
         }
