@@ -40,7 +40,7 @@ namespace ElvoLix
                         break;
                     case "Logout":
                         this.UserLogout();
-                        JsonResult.WriteSuccess(); ;
+                        JsonResult.WriteSuccess();
                         break;
                 }
                 Response.End();
