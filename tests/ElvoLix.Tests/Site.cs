@@ -46,7 +46,7 @@ namespace ElvoLix.Tests
         {
             Guid id = Guid.NewGuid();
             Execute("INSERT INTO Company (CompanyID, CompanyName, ContactName, MainDomain, NumberOfUsers, TotalMailSize, ServiceMonth, Status) "
-                + "VALUES (@id, @name, '联系人', @domain, 10, 1024, 3, @status)", id, name, id.ToString("N") + ".com", status);
+                + "VALUES (@id, @name, '联系人', @domain, 10, 1024, 3, @status)", "@id", id, "@name", name, "@domain", id.ToString("N") + ".com", "@status", status);
             return id;
         }
 
@@ -60,12 +60,13 @@ namespace ElvoLix.Tests
             return values;
         }
 
-        public static void Execute(string sql, params object[] values)
+        /// <summary>执行SQL，nameValues为参数名与值交替排列</summary>
+        public static void Execute(string sql, params object[] nameValues)
         {
             using var connection = Open();
             var command = new MySqlCommand(sql, connection);
-            foreach (var (value, name) in values.Zip(new[] { "@id", "@name", "@domain", "@status" }))
-                command.Parameters.AddWithValue(name, value);
+            foreach (var pair in nameValues.Chunk(2))
+                command.Parameters.AddWithValue((string)pair[0], pair[1]);
             command.ExecuteNonQuery();
         }
 
